@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="TaskInfo.asmx.cs" Class="Sample.WebServices.TaskInfo" %>
