@@ -4,7 +4,7 @@
 set -e
 cd "$(dirname "$0")"
 
-packages="postgresql python3-psycopg2 mono-devel mono-fastcgi-server4 nginx-light"
+packages="curl postgresql python3-psycopg2 mono-devel mono-fastcgi-server4 nginx-light"
 if ! dpkg -s $packages > /dev/null 2>&1; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y $packages
