@@ -4,14 +4,13 @@ for the site's System.Data.SqlClient and hands each statement on to PostgreSQL, 
 work. Any login is accepted. It bridges only what the site's SQL uses: [name] quoting, @name
 parameters (passed on as parameters) and + joining strings, through an operator made below."""
 import datetime
-import os
 import re
 import socketserver
 import struct
 
 import psycopg2
 
-DSN = os.environ.get('SAMPLE_PG', 'dbname=sample')
+DSN = 'dbname=sample'
 SETUP = """
 CREATE OR REPLACE FUNCTION tds_concat(text, text) RETURNS text AS 'SELECT $1 || $2' LANGUAGE SQL IMMUTABLE;
 DO $$ BEGIN
