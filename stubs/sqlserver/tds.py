@@ -103,8 +103,8 @@ def translate(sql):
 
 
 def datetime_bytes(value):
-    delta = datetime.datetime.combine(value, datetime.time()) if not isinstance(value, datetime.datetime) else value
-    delta -= datetime.datetime(1900, 1, 1)
+    moment = value if isinstance(value, datetime.datetime) else datetime.datetime.combine(value, datetime.time())
+    delta = moment - datetime.datetime(1900, 1, 1)
     return b'\x08' + struct.pack('<iI', delta.days, round(delta.seconds * 300 + delta.microseconds * 3 / 10000))
 
 
