@@ -48,9 +48,7 @@ namespace Sample.WebServices
             resources.Add(new ResourceInfo { ResourceId = 0, ResourceName = "" });
             using (SqlCommand cmd = new SqlCommand(queryString, conn))
             {
-                // The reader is never disposed; a second command on this connection during the
-                // same request would fail while it remains open.
-                SqlDataReader rdr = cmd.ExecuteReader();
+                using (SqlDataReader rdr = cmd.ExecuteReader())
                 while (rdr.Read())
                 {
                     resources.Add(new ResourceInfo { ResourceId = rdr.GetInt32(rdr.GetOrdinal("ResourceId")), ResourceName = rdr.GetString(rdr.GetOrdinal("ResourceName")) });
@@ -72,7 +70,7 @@ namespace Sample.WebServices
             teams.Add(new TeamModel { TeamId = 0, TeamName = "" });
             using (SqlCommand cmd = new SqlCommand(queryString, conn))
             {
-                SqlDataReader rdr = cmd.ExecuteReader();
+                using (SqlDataReader rdr = cmd.ExecuteReader())
                 while (rdr.Read())
                 {
                     teams.Add(new TeamModel { TeamId = rdr.GetInt32(rdr.GetOrdinal("TeamId")), TeamName = rdr.GetString(rdr.GetOrdinal("TeamName")) });
