@@ -40,7 +40,7 @@ namespace Sample
         /// </summary>
         private List<TaskData> GetTaskSource()
         {
-            var gantSelfData = new List<TaskData>();
+            var taskData = new List<TaskData>();
             using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["DefaultConnectionString"].ConnectionString))
             {
                 conn.Open();
@@ -79,14 +79,14 @@ namespace Sample
                             // Read as nullable because top-level rows hold NULL here.
                             parentTask.ParentId = dr.GetValue<int?>("ParentId");
                             parentTask.WBS = dr.GetValue<string>("WBS");
-                            gantSelfData.Add(parentTask);
+                            taskData.Add(parentTask);
                         }
                         conn.Close();
                     }
                 }
             }
 
-            return gantSelfData;
+            return taskData;
         }
 
         /// <summary>
