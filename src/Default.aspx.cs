@@ -243,9 +243,7 @@ namespace Sample
             //Dyanmically update the theme of export document.
             ganttExportSettings.Theme = ExportTheme.Theme5;
 
-            // The settings object built above goes unused; a new one with the same theme is passed
-            // instead.
-            exp.Export(this.GanttControlExporting.Model, this.GanttControlExporting.DataSource, "Export.xlsx", ExcelVersion.Excel2010, new GanttExportSettings { Theme = ExportTheme.Theme5 });
+            exp.Export(this.GanttControlExporting.Model, this.GanttControlExporting.DataSource, "Export.xlsx", ExcelVersion.Excel2010, ganttExportSettings);
 
         }
     }
